@@ -1,0 +1,13 @@
+namespace GoogleMobileAds.Api
+{
+    /// <summary>
+    /// Outcome passed to RecordResolution, used for mediation reporting only.
+    /// </summary>
+    public enum PurchaseResolutionType
+    {
+        Failure,
+        Success,
+        Cancelled,
+        InvalidProduct
+    }
+}
