@@ -314,7 +314,7 @@ public partial class Map : MapData<Map> {
     foreach (var node in MapData<Map>.instance.nodeList) {
       var notnull = MapData<Map>.instance.objList.Any (o => o.transform.position.x == node.transform.position.x
         && o.transform.position.y == node.transform.position.y);
-      node.UpdateState (notnull ? NodeState.Used : NodeState.Dont);
+      node.UpdateState (notnull ? NodeState.Captured : NodeState.Empty);
     }
   }
 
