@@ -60,7 +60,8 @@ public static class Game
                 if (n < 1 || n > cards.Count)
                     throw new ArgumentException("no card " + n);
                 cards[n - 1].ShowReward();
-                Settle();
+                // Long enough for every card to flip over, before the next level loads.
+                Engine.Run(1f);
                 break;
             case "wait" when words.Length == 2:
                 Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
@@ -75,7 +76,7 @@ public static class Game
     {
         var button = Engine.Scene.FirstOrDefault(go => go.name == "Button")?.GetComponent<Button>();
         var method = typeof(Button).GetMethod(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-        if (button == null || method == null)
+        if (button == null || method == null || !Scenes.Buttons(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name).Contains(name))
             throw new ArgumentException("no button " + name);
         var args = method.GetParameters().Select(p =>
             arg == null ? p.DefaultValue

@@ -40,6 +40,12 @@ public static class Scenes
         });
     }
 
+    /// <summary>The methods of Button that the scene's UI buttons call.</summary>
+    public static string[] Buttons(string scene)
+        => scene == "Menu" ? new[] { "Load", "LoadWithSelection", "CloseSelection", "BGM", "SFX", "Rate", "Link", "ShowRank", "ShowPopup", "HidePopup" }
+        : scene == "Reward" ? new string[0]
+        : new[] { "Shuffling", "Hint", "Pause", "Resume", "Restart", "NextLevel", "Home", "ShowRewardAds", "ShowPopup", "HidePopup", "BGM", "SFX" };
+
     public static void Build(string name)
     {
         Camera();

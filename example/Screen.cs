@@ -28,8 +28,9 @@ public static class Screen
             || new[] { "selection", "ranking", "pause", "video" }.Contains(go.name) && go.activeInHierarchy))
         {
             screen.Append("[" + popup.name + "]");
-            foreach (var text in popup.GetComponentsInChildren<Text>())
-                screen.Append(" " + text.name + ": " + text.text);
+            // The ranking's texts stand in a group a mode.
+            foreach (var group in popup.GetComponentsInChildren<Text>().GroupBy(t => t.transform.parent == popup.transform ? t.name : t.transform.parent.name))
+                screen.Append(" " + group.Key + ": " + string.Join(" ", group.Select(t => t.text)));
             foreach (var image in popup.GetComponentsInChildren<Image>().Where(i => i.gameObject.tag == "endstar"))
                 screen.Append(" " + image.sprite?.name);
             screen.AppendLine();
