@@ -27,6 +27,18 @@ public class RulesTest : Play
         Assert.Equal(new[] { joined, joined }, new[] { found, back });
     }
 
+    /// <summary>Arcade2 pulls up, Arcade4 left and Arcade5 right; both places may stand in one line.</summary>
+    [Theory]
+    [InlineData(2, "3,1,6 3,2,5 3,3,7 3,4,5 3,5,8", "3 2", "3 4", "3,3,6 3,4,7 3,5,8")]
+    [InlineData(4, "1,1,5 2,1,6 3,1,5 4,1,7 5,1,8", "1 1", "3 1", "1,1,6 2,1,7 3,1,8")]
+    [InlineData(5, "5,1,6 6,1,7 7,1,5 8,1,5", "7 1", "8 1", "7,1,6 8,1,7")]
+    public void TilesCloseUpTowardTheGravitySide(int level, string tiles, string first, string second, string closed)
+    {
+        Deal("Arcade", level, tiles);
+        Run("tap " + first, "tap " + second, "wait 1.5");
+        Assert.Equal(closed, Tiles());
+    }
+
     [Fact]
     public void TheScoreListKeepsTheBestFiveOnceEachAndNoZero()
     {
