@@ -21,7 +21,7 @@ public static class Game
             {
                 Run(line);
             }
-            catch (ArgumentException e)
+            catch (Exception e) when (e is ArgumentException || e is FormatException)
             {
                 Console.WriteLine(e.Message);
             }

@@ -113,7 +113,7 @@ namespace UnityEngine
                 LoadNow();
         }
 
-        public static void Quit()
+        internal static void Quit()
         {
             foreach (var component in Live().ToList())
                 Send(component, "OnApplicationQuit");
@@ -248,7 +248,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the named message on a script, as the engine does.</summary>
-        public static object Send(Component component, string name)
+        internal static object Send(Component component, string name)
         {
             if (!(component is MonoBehaviour))
                 return null;

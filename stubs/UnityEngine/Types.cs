@@ -48,8 +48,6 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Vector3 v && x == v.x && y == v.y && z == v.z;
 
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-
-        public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
     }
 
     /// <summary>Holds a rotation as its Euler angles.</summary>
@@ -107,9 +105,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random random = new System.Random();
-
-        public static void InitState(int seed) => random = new System.Random(seed);
+        static readonly System.Random random = new System.Random();
 
         /// <summary>max is excluded.</summary>
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
