@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         static readonly List<GameObject> scene = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly Dictionary<Object, double> destroys = new Dictionary<Object, double>();
+        static readonly Dictionary<GameObject, double> destroys = new Dictionary<GameObject, double>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         static int building;
@@ -67,6 +67,10 @@ namespace UnityEngine
                 Frame();
         }
 
+        /// <summary>
+        /// One frame: pending Starts, OnMouseOver for the object under the mouse, Update,
+        /// coroutines, then the destroys that are due and a pending scene load.
+        /// </summary>
         public static void Frame()
         {
             frame++;
@@ -100,10 +104,9 @@ namespace UnityEngine
                 if (routine.frame < frame && routine.resumeAt <= time + 1e-9)
                     Step(routine);
 
-            foreach (var due in destroys.Where(d => d.Value <= time + 1e-9).Select(d => d.Key).ToList())
+            foreach (var go in destroys.Where(d => d.Value <= time + 1e-9).Select(d => d.Key).ToList())
             {
-                destroys.Remove(due);
-                var go = (GameObject)due;
+                destroys.Remove(go);
                 var tree = Tree(go).ToList();
                 Remove(go);
                 tree.ForEach(each => each.destroyed = true);
