@@ -48,7 +48,7 @@ public static class Scenes
 
     public static void Build(string name)
     {
-        Camera();
+        MainCamera();
         if (name == "Menu")
             Menu();
         else if (name == "Reward")
@@ -64,7 +64,7 @@ public static class Scenes
         new GameObject("Button").AddComponent<Button>();
     }
 
-    static void Camera()
+    static void MainCamera()
     {
         var camera = new GameObject("Main Camera") { tag = "MainCamera" };
         camera.AddComponent<Camera>();
