@@ -24,8 +24,8 @@ public static class Screen
             screen.AppendLine($"card at ({card.transform.parent.position.x:0.#}, {card.transform.parent.position.y:0.#}): "
                 + (hidden ? "face down" : card.GetComponent<Image>().sprite?.name ?? "-"));
         }
-        foreach (var popup in Engine.Scene.Where(go => go.transform.parent == null && go.activeSelf && go.name.ToLower().Contains("pop")
-            || new[] { "selection", "ranking", "pause", "video" }.Contains(go.name) && go.activeInHierarchy))
+        var popups = new[] { "gameoverPop", "gameendPop", "selection", "ranking", "pause", "video" };
+        foreach (var popup in Engine.Scene.Where(go => popups.Contains(go.name) && go.activeInHierarchy))
         {
             screen.Append("[" + popup.name + "]");
             // The ranking's texts stand in a group a mode.
