@@ -83,10 +83,10 @@ public class Matrix
             switch (startY)
             {
                 case SearchingMethod.Top:
-                    TSearch = TopSearch(start, end);
+                    TSearch = TopSearch(end, start);
                     break;
                 case SearchingMethod.Bottom:
-                    BSearch = TopSearch(end, start);
+                    BSearch = TopSearch(start, end);
                     break;
             }
         }

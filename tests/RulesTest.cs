@@ -16,6 +16,7 @@ public class RulesTest : Play
     [InlineData("2,2,5 5,4,5 2,4,6 5,2,6 1,3,7 6,3,7", true)]           // two turns through the middle
     [InlineData("2,2,5 5,2,5 3,2,6 4,2,6 2,1,7 2,3,7 5,1,8 5,3,8", false)] // a row, walled in
     [InlineData("1,1,5 2,2,5 2,1,9 1,2,9", false)]                     // the corner
+    [InlineData("3,1,5 3,4,5 3,2,6 3,3,7 2,4,9 4,4,9 3,5,6", false)]   // a column, walled in
     public void APairIsJoinedByAPathOfAtMostThreeLines(string tiles, bool joined)
     {
         Deal("Classic", 1, tiles);
