@@ -8,11 +8,17 @@ using UnityEngine.SceneManagement;
 
 public partial class Map : MapData<Map> {
   /// <summary>
-  /// The score, stock and board are written on quit so Start can restore the same layout.
+  /// The score, stock and board are written on quit so Start can restore the same layout. After a
+  /// game over the files are already set for the next start, and a cleared board keeps no map.
   /// </summary>
   void OnApplicationQuit () {
+    if (gameoverPop.activeInHierarchy) {
+      return;
+    }
     SaveData ();
-    SaveMap ();
+    if (!gameend) {
+      SaveMap ();
+    }
   }
 
   IEnumerator Start () {
@@ -377,10 +383,10 @@ public partial class Map : MapData<Map> {
   }
 
   public void SaveAndQuit (bool save) {
-    if (save) {
+    // After a game over the files are set already, and after a win the star tally saves them.
+    if (save && !gameend && !gameoverPop.activeInHierarchy) {
       SaveData ();
       SaveMap ();
-      SceneManager.LoadScene ("Menu");
     }
     // After a win, leaving is held back until the star tally sets loadable.
     if (gameend && !loadable) {

@@ -140,7 +140,7 @@ public class MapData<T> : MonoBehaviour where T:Map
     }
     protected void LoadMap()
     {
-        FileStream stream = File.Open(mapData,FileMode.OpenOrCreate);
+        using FileStream stream = File.Open(mapData,FileMode.OpenOrCreate);
         BinaryFormatter formatter = new BinaryFormatter();
 
         SerializeGameData data = (SerializeGameData)formatter.Deserialize(stream);
@@ -150,7 +150,7 @@ public class MapData<T> : MonoBehaviour where T:Map
 
     protected void LoadData()
     {
-        FileStream stream = File.Open(gameData,FileMode.OpenOrCreate);
+        using FileStream stream = File.Open(gameData,FileMode.OpenOrCreate);
         BinaryFormatter formatter = new BinaryFormatter();
         SerializeGameData data = (SerializeGameData)formatter.Deserialize(stream);
         stream.Close();
@@ -165,7 +165,7 @@ public class MapData<T> : MonoBehaviour where T:Map
     
     protected void LoadScore()
     {
-        FileStream stream = File.Open(scoreData,FileMode.OpenOrCreate);
+        using FileStream stream = File.Open(scoreData,FileMode.OpenOrCreate);
         BinaryFormatter formatter = new BinaryFormatter();
         scoreList = (List<int>)formatter.Deserialize(stream);
         stream.Close();

@@ -44,7 +44,7 @@ public class ScoreFetch : MonoBehaviour
 
     public void GetScore(string path, Text[] scoreText)
     {
-        FileStream fileStream = File.Open(path, FileMode.OpenOrCreate);
+        using FileStream fileStream = File.Open(path, FileMode.OpenOrCreate);
         BinaryFormatter bf = new BinaryFormatter();
         bf.Binder = new ScoreListBinder();
 

@@ -39,9 +39,8 @@ public class SerializeGameData
             return null;
         }
 
-        SerializeGameData g = (SerializeGameData)formatter.Deserialize(stream);
-        stream.Close();
-        return g;
+        using (stream)
+            return (SerializeGameData)formatter.Deserialize(stream);
     }
 
     public static void Write(string path,SerializeGameData data)

@@ -160,6 +160,8 @@ public class BoardTest : Play
         Assert.Equal(30000, PlayerPrefs.GetInt("ClassicBestscore"));
         Assert.Contains(30000, Board.scoreList);
         Assert.False(File.Exists(SavePath("Classic", FileType.Map)));
+        Application.Quit();
+        Assert.False(File.Exists(SavePath("Classic", FileType.Map)));
     }
 
     [Fact]
@@ -213,6 +215,12 @@ public class BoardTest : Play
         Run("press Load Classic", "press LoadWithSelection false");
         Assert.Equal("1,3,6 2,3,6", Tiles());
         Assert.Equal(30000, Board.score);
+
+        // A cleared board leaves no map, so the next level is dealt afresh.
+        Tap(1, 3);
+        Tap(2, 3);
+        Run("wait 6", "press Home true", "press Load Classic", "press LoadWithSelection false");
+        Assert.Equal(Scenes.Columns * Scenes.Rows, Board.objList.Count);
     }
 
     [Fact]
@@ -224,6 +232,11 @@ public class BoardTest : Play
         Application.Quit();
         Assert.Equal(2, SerializeGameData.Parse(SavePath("Classic", FileType.Map)).objData.Count);
         Assert.Equal(30000, SavedData("Classic").score);
+
+        Tap(1, 3);
+        Tap(2, 3);
+        Application.Quit();
+        Assert.False(File.Exists(SavePath("Classic", FileType.Map)));
     }
 
     [Fact]
